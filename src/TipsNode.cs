@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using LogicSer;
 using UnityEngine;
 using UnityEngine.UI;
@@ -72,6 +73,8 @@ public class TipsNode : MonoBehaviour
         openLoadingTask = null;
         CloseTipsTask?.Cancel();
         CloseTipsTask = null;
+        // Nor may a tap-to-close handler on the background stay from the last use.
+        Utils.ButtonUnset(blackMask);
         blackMask.gameObject.SetActive(true);
         gameObject.SetActive(true);
         // Masks and loading show no window page, only the overlay.

@@ -1,0 +1,10 @@
+namespace LogicSer
+{
+    /// <summary>How an item changed. The default is unchanged.</summary>
+    public enum ChangeType
+    {
+        None,
+        Add,
+        Del,
+    }
+}

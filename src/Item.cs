@@ -1,0 +1,9 @@
+namespace LogicSer
+{
+    public class Item
+    {
+        public string Name;
+        public int Count;
+        public ChangeType ChangeType;
+    }
+}
