@@ -25,7 +25,6 @@ namespace UnityEngine
             if (o is GameObject g) g.transform.SetParent(null);
         }
 
-        // Prefabs are built in code, so a copy is built afresh.
         public static GameObject Instantiate(GameObject prefab, Transform parent)
         {
             var g = prefab.build();
@@ -143,12 +142,8 @@ namespace UnityEngine
 
     public static class Resources
     {
-        public static T Load<T>(string path) where T : Object
-        {
-            var g = Build(path);
-            g.build = () => Build(path);
-            return g as T;
-        }
+        // A prefab holds the recipe of its tree; Instantiate builds each copy.
+        public static T Load<T>(string path) where T : Object => new GameObject(path) { build = () => Build(path) } as T;
 
         static GameObject Build(string path)
         {
