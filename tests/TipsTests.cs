@@ -163,14 +163,15 @@ public class TipsTests
         Assert.Contains("msg: gem x5", Screen);
         Tap("window/confirmBtn");
         Assert.True(after == 1 && Closed);
-        node.ItemShowWindows(items, "bag", () => after++);
+        node.ItemShowWindows(items, "bag", () => after++, () => cancel++);
         Tap("bg");
-        Assert.True(after == 2 && Closed);
+        Tap("window/noBtn");
+        Assert.True(cancel == 1 && after == 1 && Closed);
         node.ItemShowWindows(items, "bag", () => after++, () => cancel++);
         Tap("window/yesBtn");
+        Assert.True(after == 2 && Closed);
+        node.ItemShowWindows(items, "bag", () => after++);
+        Tap("bg");
         Assert.True(after == 3 && Closed);
-        node.ItemShowWindows(items, "bag", () => after++, () => cancel++);
-        Tap("window/noBtn");
-        Assert.True(cancel == 1 && Closed);
     }
 }
